@@ -51,8 +51,6 @@ namespace Fenlalio.Communication.Library.TELEMATICDispatcherAgent
                 return deliveryReports;
             }
 
-            var addressFields = targetRecipient.Fields;
-
             var telematicOperationField = targetRecipient.Fields.FirstOrDefault(field => field.Name == AddressFieldNameEnum.TELEMATICOperation);
             var telematicMode = targetRecipient.Fields.FirstOrDefault(field => field.Name == AddressFieldNameEnum.TELEMATICMode);
 
