@@ -52,13 +52,13 @@ namespace Fenlalio.Communication.Library.TELEMATICDispatcherAgent
             }
 
             var telematicOperationField = targetRecipient.Fields.FirstOrDefault(field => field.Name == AddressFieldNameEnum.TELEMATICOperation);
-            var telematicMode = targetRecipient.Fields.FirstOrDefault(field => field.Name == AddressFieldNameEnum.TELEMATICMode);
+            var telematicModeField = targetRecipient.Fields.FirstOrDefault(field => field.Name == AddressFieldNameEnum.TELEMATICMode);
 
             int modeValue = 0;
 
-            if (telematicMode != null)
+            if (telematicModeField != null)
                 modeValue = (int)(CommunicationsHelper.TELEMATICModeEnum)
-                                 Enum.Parse(typeof(CommunicationsHelper.TELEMATICModeEnum), telematicMode.Value);
+                                 Enum.Parse(typeof(CommunicationsHelper.TELEMATICModeEnum), telematicModeField.Value);
 
             if (telematicOperationField == null)
             {
